@@ -952,7 +952,7 @@ public class ShopMenu : MonoBehaviour
         script1.showRewardAd();
     }
 
-    void HandleShowResult(ShowResult result) {
+    public void HandleShowResult(ShowResult result) {
 		switch (result) {
 		case ShowResult.Finished:
 
