@@ -309,7 +309,7 @@ public class ShopMenu : MonoBehaviour
     			{
     				PlayerMesh.GetComponent<Renderer>().material.mainTexture = skins[12];
     				PlayerMeshMenu.GetComponent<Renderer>().material.mainTexture = skins[12];
-    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(true);  hair.SetActive(true);
+    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(false);  hair.SetActive(true);
     				hair.GetComponent<Renderer>().material.mainTexture = skins[12];
     				krukMenu.SetActive(false); capMenu.SetActive(false); spectMenu.SetActive(false);
     			}
@@ -317,14 +317,14 @@ public class ShopMenu : MonoBehaviour
     			{
     				PlayerMesh.GetComponent<Renderer>().material.mainTexture = skins[13];
     				PlayerMeshMenu.GetComponent<Renderer>().material.mainTexture = skins[13];
-    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(true);  hair.SetActive(false);
+    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(false);  hair.SetActive(false);
     				krukMenu.SetActive(false); capMenu.SetActive(false); spectMenu.SetActive(false);
     			}
     			else if(ProtectedPrefs.GetInt("Player") == 15)
     			{
     				PlayerMesh.GetComponent<Renderer>().material.mainTexture = skins[14];
     				PlayerMeshMenu.GetComponent<Renderer>().material.mainTexture = skins[14];
-    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(true);   hair.SetActive(true);
+    				kruk.SetActive(false); cap.SetActive(false); spectate.SetActive(false);   hair.SetActive(true);
     				hair.GetComponent<Renderer>().material.mainTexture = skins[14];
     				krukMenu.SetActive(false); capMenu.SetActive(false); spectMenu.SetActive(false);
     			}
