@@ -25,8 +25,9 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            Debug.Log("Ad " + placementId + " shown");
-            options.resultCallback(isInitialized ? result : ShowResult.Failed);
+            ShowResult ended = isInitialized ? result : ShowResult.Failed;
+            Debug.Log("Ad " + placementId + ": " + ended);
+            options.resultCallback(ended);
         }
     }
 }
