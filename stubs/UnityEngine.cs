@@ -13,13 +13,12 @@ namespace UnityEngine
     public class GameObject : Object
     {
         readonly List<Component> components = new();
-        bool active = true;
 
         public GameObject(string name) { this.name = name; }
 
-        public bool activeSelf => active;
+        public bool activeSelf { get; private set; } = true;
 
-        public void SetActive(bool value) { active = value; }
+        public void SetActive(bool value) { activeSelf = value; }
 
         public T AddComponent<T>() where T : Component, new()
         {
