@@ -973,7 +973,7 @@ public class ShopMenu : MonoBehaviour
 
 	IEnumerator ADFinish()
 	{
-		int countG = Random.Range(0,5);
+		int countG = Random.Range(0,6);
 		int goldBonus = 0;
 		switch(countG)
 			{
