@@ -21,7 +21,7 @@ public class ShopMenu : MonoBehaviour
 		public Text price;
 		public Text selectButtonText;
 		public GameObject buyBtn,selectBtn;
-		bool doit;
+		bool refreshed;
 		public GameObject sword;
 		public bool noMenu;
 
@@ -29,7 +29,7 @@ public class ShopMenu : MonoBehaviour
     {	
     	isMenu = false;
     	numb = 0;
-    	doit = false;
+    	refreshed = false;
 
     	if(Advertisement.isSupported) {
 		    Advertisement.Initialize(gameId, true);
@@ -342,11 +342,11 @@ public class ShopMenu : MonoBehaviour
     	if(Input.GetKey (KeyCode.Escape))
     	{
     		Check();
-    		doit = false;
+    		refreshed = false;
     	}
 
 
-    	if(isMenu && !doit)
+    	if(isMenu && !refreshed)
     	{
     		if(numb < 0)
     		{
@@ -708,7 +708,7 @@ public class ShopMenu : MonoBehaviour
     				}
     			 break;
     		}
-    	doit = true;
+    	refreshed = true;
     	}
     	else
     	{
@@ -718,18 +718,18 @@ public class ShopMenu : MonoBehaviour
     public void lRow()
     {
     	numb --;
-    	doit = false;
+    	refreshed = false;
     }
 
     public void rRow()
     {
     	numb ++;
-    	doit = false;
+    	refreshed = false;
     }
 
     public void BuyButton()
     {
-    		doit = false;
+    		refreshed = false;
     		if(numb == 0 && ProtectedPrefs.GetInt("Coins") >= 0)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
@@ -854,7 +854,7 @@ public class ShopMenu : MonoBehaviour
 
    public void SelectButton()
    {
-   		doit = false;
+   		refreshed = false;
    			if(numb == 1)
     		{
 				ProtectedPrefs.SetInt("Player", 2);
@@ -936,7 +936,7 @@ public class ShopMenu : MonoBehaviour
     public void isMenuOn()
 	{
 		isMenu = true;
-		doit = false;
+		refreshed = false;
 	}
 
 	 public void isMenuOff()
