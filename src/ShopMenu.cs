@@ -15,7 +15,7 @@ public class ShopMenu : MonoBehaviour
   		
 		private bool isMenu;
 		public Texture2D[] skins;
-		int numb;
+		int skinIndex;
 		public GameObject PlayerMesh,PlayerMeshMenu,kruk,cap,spectate,krukMenu,capMenu,spectMenu,hair;
         public Text SkinName;
 		public Text price;
@@ -28,7 +28,7 @@ public class ShopMenu : MonoBehaviour
     void Start()
     {	
     	isMenu = false;
-    	numb = 0;
+    	skinIndex = 0;
     	refreshed = false;
 
     	if(Advertisement.isSupported) {
@@ -348,18 +348,18 @@ public class ShopMenu : MonoBehaviour
 
     	if(isMenu && !refreshed)
     	{
-    		if(numb < 0)
+    		if(skinIndex < 0)
     		{
-    			numb = 0;
+    			skinIndex = 0;
     		}
-    		if(numb > skins.Length -1)
+    		if(skinIndex > skins.Length -1)
     		{
-    			numb = skins.Length -1;
+    			skinIndex = skins.Length -1;
     		}
 
-    		PlayerMesh.GetComponent<Renderer>().material.mainTexture = skins[numb];
+    		PlayerMesh.GetComponent<Renderer>().material.mainTexture = skins[skinIndex];
 
-    		switch(numb)
+    		switch(skinIndex)
     		{
     			case 0: 
     			SkinName.text = string.Empty;
@@ -717,20 +717,20 @@ public class ShopMenu : MonoBehaviour
 
     public void lRow()
     {
-    	numb --;
+    	skinIndex --;
     	refreshed = false;
     }
 
     public void rRow()
     {
-    	numb ++;
+    	skinIndex ++;
     	refreshed = false;
     }
 
     public void BuyButton()
     {
     		refreshed = false;
-    		if(numb == 0 && ProtectedPrefs.GetInt("Coins") >= 0)
+    		if(skinIndex == 0 && ProtectedPrefs.GetInt("Coins") >= 0)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 1")
@@ -738,7 +738,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character1", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins"));
     		}
-    		else if(numb == 1 && ProtectedPrefs.GetInt("Coins") >= 10000)
+    		else if(skinIndex == 1 && ProtectedPrefs.GetInt("Coins") >= 10000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 2")
@@ -746,7 +746,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character2", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 10000);
     		}
-    		else if(numb == 2 && ProtectedPrefs.GetInt("Coins") >= 25000)
+    		else if(skinIndex == 2 && ProtectedPrefs.GetInt("Coins") >= 25000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 3")
@@ -754,7 +754,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character3", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 25000);
     		}
-    		else if(numb == 3 && ProtectedPrefs.GetInt("Coins") >= 35000)
+    		else if(skinIndex == 3 && ProtectedPrefs.GetInt("Coins") >= 35000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 4")
@@ -762,7 +762,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character4", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 35000);
     		}
-    		else if(numb == 4 && ProtectedPrefs.GetInt("Coins") >= 50000)
+    		else if(skinIndex == 4 && ProtectedPrefs.GetInt("Coins") >= 50000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 5")
@@ -770,7 +770,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character5", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 50000);
     		}
-    		else if(numb == 5 && ProtectedPrefs.GetInt("Coins") >= 70000)
+    		else if(skinIndex == 5 && ProtectedPrefs.GetInt("Coins") >= 70000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 6")
@@ -778,7 +778,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character6", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 70000);
     		}
-    		else if(numb == 6 && ProtectedPrefs.GetInt("Coins") >= 90000)
+    		else if(skinIndex == 6 && ProtectedPrefs.GetInt("Coins") >= 90000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 7")
@@ -786,7 +786,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character7", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 90000);
     		}
-    		else if(numb == 7 && ProtectedPrefs.GetInt("Coins") >= 100000)
+    		else if(skinIndex == 7 && ProtectedPrefs.GetInt("Coins") >= 100000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 8")
@@ -794,7 +794,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character8", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 100000);
     		}
-    		else if(numb == 8 && ProtectedPrefs.GetInt("Coins") >= 115000)
+    		else if(skinIndex == 8 && ProtectedPrefs.GetInt("Coins") >= 115000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 9")
@@ -802,7 +802,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character9", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 115000);
     		}
-    		else if(numb == 9 && ProtectedPrefs.GetInt("Coins") >= 125000)
+    		else if(skinIndex == 9 && ProtectedPrefs.GetInt("Coins") >= 125000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 10")
@@ -810,7 +810,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character10", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 125000);
     		}
-    		else if(numb == 10 && ProtectedPrefs.GetInt("Coins") >= 135000)
+    		else if(skinIndex == 10 && ProtectedPrefs.GetInt("Coins") >= 135000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 11")
@@ -818,7 +818,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character11", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 135000);
     		}
-    		else if(numb == 11 && ProtectedPrefs.GetInt("Coins") >= 150000)
+    		else if(skinIndex == 11 && ProtectedPrefs.GetInt("Coins") >= 150000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 12")
@@ -826,7 +826,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character12", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 150000);
     		}
-    		else if(numb == 12 && ProtectedPrefs.GetInt("Coins") >= 199000)
+    		else if(skinIndex == 12 && ProtectedPrefs.GetInt("Coins") >= 199000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 13")
@@ -834,7 +834,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character13", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 199000);
     		}
-    		else if(numb == 13 && ProtectedPrefs.GetInt("Coins") >= 199000)
+    		else if(skinIndex == 13 && ProtectedPrefs.GetInt("Coins") >= 199000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 14")
@@ -842,7 +842,7 @@ public class ShopMenu : MonoBehaviour
 				ProtectedPrefs.SetInt("Character14", 1);
 				ProtectedPrefs.SetInt("Coins", ProtectedPrefs.GetInt("Coins") - 199000);
     		}
-    		else if(numb == 14 && ProtectedPrefs.GetInt("Coins") >= 199000)
+    		else if(skinIndex == 14 && ProtectedPrefs.GetInt("Coins") >= 199000)
     		{
 				googleAnalytics.LogEvent(new EventHitBuilder()
 				.SetEventCategory("Character 15")
@@ -855,72 +855,72 @@ public class ShopMenu : MonoBehaviour
    public void SelectButton()
    {
    		refreshed = false;
-   			if(numb == 1)
+   			if(skinIndex == 1)
     		{
 				ProtectedPrefs.SetInt("Player", 2);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 2)
+    		else if(skinIndex == 2)
     		{
 				ProtectedPrefs.SetInt("Player", 3);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 3)
+    		else if(skinIndex == 3)
     		{
 				ProtectedPrefs.SetInt("Player", 4);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 4)
+    		else if(skinIndex == 4)
     		{
 				ProtectedPrefs.SetInt("Player", 5);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 5)
+    		else if(skinIndex == 5)
     		{
 				ProtectedPrefs.SetInt("Player", 6);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 6)
+    		else if(skinIndex == 6)
     		{
 				ProtectedPrefs.SetInt("Player", 7);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 7)
+    		else if(skinIndex == 7)
     		{
 				ProtectedPrefs.SetInt("Player", 8);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 8)
+    		else if(skinIndex == 8)
     		{
 				ProtectedPrefs.SetInt("Player", 9);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 9)
+    		else if(skinIndex == 9)
     		{
 				ProtectedPrefs.SetInt("Player", 10);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 10)
+    		else if(skinIndex == 10)
     		{
 				ProtectedPrefs.SetInt("Player", 11);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 11)
+    		else if(skinIndex == 11)
     		{
 				ProtectedPrefs.SetInt("Player", 12);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 12)
+    		else if(skinIndex == 12)
     		{
 				ProtectedPrefs.SetInt("Player", 13);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 13)
+    		else if(skinIndex == 13)
     		{
 				ProtectedPrefs.SetInt("Player", 14);
 				selectBtn.GetComponent<Button>().IsActive();
     		}
-    		else if(numb == 14)
+    		else if(skinIndex == 14)
     		{
 				ProtectedPrefs.SetInt("Player", 15);
 				selectBtn.GetComponent<Button>().IsActive();
