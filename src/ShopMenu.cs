@@ -948,8 +948,7 @@ public class ShopMenu : MonoBehaviour
 
 	public void RewardVideo()
     {
-    	Menu script1 = gameObject.GetComponent<Menu>();
-        script1.showRewardAd();
+        gameObject.GetComponent<Menu>().showRewardAd();
     }
 
     public void HandleShowResult(ShowResult result) {
